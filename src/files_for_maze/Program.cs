@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Diagnostics;
+namespace mazesolver1
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            Console.WriteLine("input adress of maze from folder");
+            string s = Console.ReadLine();
+            Bitmap maze = new Bitmap(@"C:\Users\mazeuser\Documents\Visual Studio 2015\files for maze\" + s);
+            Stopwatch stopWatch = new Stopwatch();
+            stopWatch.Start();
+            List<space> open = new List<space>();
+            bool[,] isWall = new bool[maze.Width, maze.Height];
+            space[,] spaces = new space[maze.Width, maze.Height];
+            int start_x = 0, start_y = 0;
+            space goal = null;
+            for (int i = maze.Width-1; i >= 0; i--)
+            {
+                if(maze.GetPixel(i, maze.Height - 1).ToArgb().Equals(Color.White.ToArgb())) {
+                    spaces[i, maze.Height - 1] = new space(i, maze.Height - 1);goal = spaces[i, maze.Height - 1];
+                    Console.WriteLine("goal found"); break;
+                }
+            }
+            if (goal == null)
+            {
+                Console.WriteLine("not solvable");
+                Console.ReadKey();
+                return;
+            }
+            for (int i = 0; i < maze.Width; i++)
+            {
+                for (int j = 0; j < maze.Height; j++)
+                {
+                    isWall[i, j] = maze.GetPixel(i, j).ToArgb().Equals(Color.Black.ToArgb());
+                    spaces[i, j] = new space(i,j);
+                    spaces[i, j].dist = spaces[i, j].distance(goal);
+                }
+            }
+            for (int i = 0; i < maze.Width; i++)
+            {
+                if (maze.GetPixel(i, 0).ToArgb().Equals(Color.White.ToArgb()))
+                {
+                    open.Add(spaces[i, 0]);
+                    start_x = i;
+                    start_y = 0;
+                    break;
+                }
+            }
+                int mazeWidth = maze.Width;
+                int mazeHeight = maze.Height;
+            try { Console.WriteLine("maze loaded");
+                int[] dx = new[] { 0, 1, 0, -1 };
+                int[] dy = new[] { 1, 0, -1, 0 };
+                while (true)
+                {
+                    int current = 0;
+                    float min= float.MaxValue;
+                    for (int i = 0; i < open.Count; i++)
+                    {
+                        if (open[i].dist < min)
+                        {
+                            min = open[i].dist;
+                            current = i;
+                        }
+                    }
+                    spaces[open[current].x, open[current].y].closed = true;
+                    space then = open[current];
+                    open.RemoveAt(current);//remove current
+                    if (then.x == goal.x && then.y == goal.y)
+                        {break;
+                    }
+                    //look at all 4 directions
+
+                    for (int i = 0; i < 4; i++)
+                    {
+                        if (then.x + dx[i] >= 0 && then.x + dx[i] < mazeWidth && then.y + dy[i] >= 0 && then.y + dy[i] < mazeHeight)
+                        {
+                            if (!isWall[then.x + dx[i], then.y + dy[i]] && !spaces[then.x + dx[i], then.y + dy[i]].closed) 
+                            {
+                                {
+                                    spaces[then.x + dx[i], then.y + dy[i]].prevy = then.y;
+                                    spaces[then.x + dx[i], then.y + dy[i]].prevx = then.x;
+                                    open.Add(spaces[then.x + dx[i], then.y + dy[i]]);
+                                }
+                            }
+                        }
+                    }
+
+                }
+                Console.WriteLine("path found");
+                stopWatch.Stop();
+                Bitmap m = maze;
+                for (space current = spaces[goal.x, goal.y]; !(current.x == start_x && current.y == start_y);)
+                {
+                    m.SetPixel(current.x, current.y, Color.Red);
+
+                    current = spaces[current.prevx, current.prevy];
+                }
+                m.SetPixel(start_x, start_y, Color.Red);
+                m.Save(@"C:\Users\mazeuser\Documents\Visual Studio 2015\files for maze\solved.png",
+    ImageFormat.Png);
+                TimeSpan ts = stopWatch.Elapsed;
+                Console.WriteLine("it took " + ts.TotalSeconds + "seconds");
+                Console.WriteLine("finished");
+                Console.ReadKey();
+            }
+            catch
+            {
+                Console.WriteLine("not solvable");
+                Console.ReadKey();
+            }
+        }
+    }
+    class space
+    {
+        public int x { get; set; }
+        public int y { get; set; }
+        public int prevx { get; set; }
+        public int prevy { get; set; }
+        public bool closed;
+        public float dist { get; set; }
+        public space(int _x, int _y)
+        {
+
+            x = _x;
+            y = _y;
+            prevx = _x;
+            prevy = _y;
+
+        }
+        public float distance(space s)
+        {
+            if(s.x == x)
+            {
+                return Math.Abs(s.y-y);
+            }
+            else if(s.y == y)
+            {
+                return Math.Abs(s.x - x);
+            }
+            return (float)Math.Sqrt(Math.Pow(x - s.x, 2) + Math.Pow(y - s.y, 2));
+        }
+        
+    }
+}
