@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Diagnostics;
+using System.Configuration;
 namespace mazesolver1
 {
     class Program
@@ -11,7 +12,8 @@ namespace mazesolver1
         {
             Console.WriteLine("input adress of maze from folder");
             string s = Console.ReadLine();
-            Bitmap maze = new Bitmap(@"C:\Users\mazeuser\Documents\Visual Studio 2015\files for maze\" + s);
+            string folder = ConfigurationManager.AppSettings["mazeFolder"];
+            Bitmap maze = new Bitmap(folder + s);
             Stopwatch stopWatch = new Stopwatch();
             stopWatch.Start();
             List<space> open = new List<space>();
@@ -102,7 +104,7 @@ namespace mazesolver1
                     current = spaces[current.prevx, current.prevy];
                 }
                 m.SetPixel(start_x, start_y, Color.Red);
-                m.Save(@"C:\Users\mazeuser\Documents\Visual Studio 2015\files for maze\solved.png",
+                m.Save(folder + "solved.png",
     ImageFormat.Png);
                 TimeSpan ts = stopWatch.Elapsed;
                 Console.WriteLine("it took " + ts.TotalSeconds + "seconds");
