@@ -96,15 +96,14 @@ namespace mazesolver1
                 }
                 Console.WriteLine("path found");
                 stopWatch.Stop();
-                Bitmap m = maze;
                 for (space current = spaces[goal.x, goal.y]; !(current.x == start_x && current.y == start_y);)
                 {
-                    m.SetPixel(current.x, current.y, Color.Red);
+                    maze.SetPixel(current.x, current.y, Color.Red);
 
                     current = spaces[current.prevx, current.prevy];
                 }
-                m.SetPixel(start_x, start_y, Color.Red);
-                m.Save(folder + "solved.png",
+                maze.SetPixel(start_x, start_y, Color.Red);
+                maze.Save(folder + "solved.png",
     ImageFormat.Png);
                 TimeSpan ts = stopWatch.Elapsed;
                 Console.WriteLine("it took " + ts.TotalSeconds + "seconds");
