@@ -71,23 +71,23 @@ namespace mazesolver1
                         }
                     }
                     spaces[open[current].x, open[current].y].closed = true;
-                    space then = open[current];
+                    space currentSpace = open[current];
                     open.RemoveAt(current);//remove current
-                    if (then.x == goal.x && then.y == goal.y)
+                    if (currentSpace.x == goal.x && currentSpace.y == goal.y)
                         {break;
                     }
                     //look at all 4 directions
 
                     for (int i = 0; i < 4; i++)
                     {
-                        if (then.x + dx[i] >= 0 && then.x + dx[i] < mazeWidth && then.y + dy[i] >= 0 && then.y + dy[i] < mazeHeight)
+                        if (currentSpace.x + dx[i] >= 0 && currentSpace.x + dx[i] < mazeWidth && currentSpace.y + dy[i] >= 0 && currentSpace.y + dy[i] < mazeHeight)
                         {
-                            if (!isWall[then.x + dx[i], then.y + dy[i]] && !spaces[then.x + dx[i], then.y + dy[i]].closed) 
+                            if (!isWall[currentSpace.x + dx[i], currentSpace.y + dy[i]] && !spaces[currentSpace.x + dx[i], currentSpace.y + dy[i]].closed) 
                             {
                                 {
-                                    spaces[then.x + dx[i], then.y + dy[i]].prevy = then.y;
-                                    spaces[then.x + dx[i], then.y + dy[i]].prevx = then.x;
-                                    open.Add(spaces[then.x + dx[i], then.y + dy[i]]);
+                                    spaces[currentSpace.x + dx[i], currentSpace.y + dy[i]].prevy = currentSpace.y;
+                                    spaces[currentSpace.x + dx[i], currentSpace.y + dy[i]].prevx = currentSpace.x;
+                                    open.Add(spaces[currentSpace.x + dx[i], currentSpace.y + dy[i]]);
                                 }
                             }
                         }
